@@ -1,0 +1,70 @@
+using System;
+using System.Text;
+
+namespace WebProxy4.WP4Client
+{
+    class WP4ClientCommon
+    {
+        internal static long nowUTC()
+        {
+            long ret;
+
+            DateTime now = DateTime.UtcNow.AddYears(-1969);
+            ret = now.Ticks / TimeSpan.TicksPerSecond;
+            return ret;
+        }
+
+        internal const int CryptBlockSize = 8;	//イニシャルベクトル8バイト
+        internal const int TransferBufSize = 0x100000;   //通信用バッファサイズ
+        internal const int BackLogSize = 100;           //LISTENバックログ数
+        internal const int BlockedChunkedSize = 8;   //Blocked Chunked Encoding / 1回に書き出すサイズ
+
+
+        internal const int TunnelShutdownWait = 10 * 1000; //ミリ秒
+
+        internal static long hex2int(string str)
+        {
+            char[] c = str.ToCharArray();
+            int right = c.Length - 1;
+            int i;
+            long n = 0;
+            long keta = 1;
+            long ret = 0;
+
+            for (i = 0; i < c.Length; i++)
+            {
+                if (Uri.IsHexDigit(c[right - i]))
+                {
+                    n += Uri.FromHex(c[right - i]) * keta;
+                    keta *= 16;
+                }else if(c[right - i].CompareTo(' ') == 0 )
+                {
+                    //無視
+                }else{
+                    throw new FormatException("hexコードが不正です");
+                }
+            }
+            ret = n;
+            return (ret);
+        }
+
+        internal static String toHexString(byte[] b)
+        {
+            String str = "";
+            foreach (byte l0 in b)
+            {
+                String str2 = l0.ToString("x");
+                if (str2.Length == 1)
+                {
+                    str2 = "0" + str2;
+                }
+
+                str += str2;
+            }
+
+            return str;
+        }
+
+        
+    }
+}
