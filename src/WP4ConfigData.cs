@@ -22,6 +22,36 @@ namespace WebProxy4
         }
     }
 
+    /// <summary>
+    /// サーバ設定タブ1つ分の入力内容
+    /// </summary>
+    public class WP4SVConfigDataPack
+    {
+        public String servURL;
+        public bool useAuth;
+        public String servUser;
+        public String servPass;
+
+        public bool useProxy;
+        public bool useProxyAuth;
+        public String proxyHost;
+        public String proxyPort;
+        public String proxyUser;
+        public String proxyPass;
+
+        public bool use3DES;
+        public bool useCryptTime;
+        public String cryptKey;
+    }
+
+    /// <summary>
+    /// General設定(待ち受けポート)
+    /// </summary>
+    public class WP4ConfigGeneric
+    {
+        public String port;
+    }
+
     public class Serializer
     {
         /// <summary>

@@ -88,6 +88,7 @@ namespace WebProxy4
 			this.chkUseProxy.Checked = data.useProxy;
 			this.chkUseProxyAuth.Checked = data.useProxyAuth;
 			this.txtProxyServ.Text = data.proxyHost;
+			this.txtProxyPort.Text = data.proxyPort;
 			this.txtProxyUser.Text = data.proxyUser;
 			this.txtProxyPass.Text = data.proxyPass;
 
@@ -106,6 +107,7 @@ namespace WebProxy4
 			data.useProxy = this.chkUseProxy.Checked;
 			data.useProxyAuth = this.chkUseProxyAuth.Checked;
 			data.proxyHost = this.txtProxyServ.Text;
+			data.proxyPort = this.txtProxyPort.Text;
 			data.proxyUser = this.txtProxyUser.Text;
 			data.proxyPass = this.txtProxyPass.Text;
 

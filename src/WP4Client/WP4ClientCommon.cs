@@ -22,6 +22,16 @@ namespace WebProxy4.WP4Client
 
         internal const int TunnelShutdownWait = 10 * 1000; //ミリ秒
 
+        internal static int parsePort(string str)
+        {
+            int port;
+            if (!int.TryParse(str, out port) || port < 1 || port > 65535)
+            {
+                throw new WP4Exception("ポート番号が不正です(1～65535)/" + str);
+            }
+            return port;
+        }
+
         internal static long hex2int(string str)
         {
             char[] c = str.ToCharArray();

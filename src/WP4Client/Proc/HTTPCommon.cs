@@ -1,0 +1,40 @@
+using System;
+
+namespace WebProxy4.WP4Client.Proc
+{
+	enum HTTPMsgCode
+	{
+		OK200 = 200,
+		NotAllow405 = 405
+	}
+
+	class HTTPCommon
+	{
+		private static string getStatus(HTTPMsgCode code)
+		{
+			switch (code)
+			{
+				case HTTPMsgCode.NotAllow405: return "405 Method Not Allowed";
+				default: return "200 OK";
+			}
+		}
+
+		// 内部メッセージ用の応答ヘッダ
+		internal static string generateHttpHeader(int len, string type, HTTPMsgCode code)
+		{
+			string ret = "HTTP/1.0 " + getStatus(code) + "\r\n";
+			ret += "Content-Type: " + type + "\r\n";
+			ret += "Content-Length: " + len + "\r\n";
+			ret += "Connection: close\r\n";
+			ret += "\r\n";
+			return ret;
+		}
+
+		// 内部メッセージ用の応答本文
+		internal static string generateHttpMsg(HTTPMsgCode code)
+		{
+			string status = getStatus(code);
+			return "<html><head><title>" + status + "</title></head><body><h1>" + status + "</h1></body></html>\r\n";
+		}
+	}
+}
