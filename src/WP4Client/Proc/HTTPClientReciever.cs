@@ -44,19 +44,9 @@ namespace WebProxy4.WP4Client.Proc
 		internal void transferRecieveData(NetSocket dst, WP4InnerHeader ihead)
 		{
 			long len = long.Parse(ihead.getIHead("h")) + long.Parse(ihead.getIHead("b"));
-			byte[] buf = new byte[Math.Min(len, WP4ClientCommon.TransferBufSize)];
 			try
 			{
-				while (len > 0)
-				{
-					int n = input.Read(buf, 0, (int)Math.Min(len, buf.Length));
-					if (n <= 0)
-					{
-						throw new WP4Exception("HTTPClientReciever:応答が途中で終わりました");
-					}
-					dst.OutputStream.Write(buf, 0, n);
-					len -= n;
-				}
+				HTTPCommon.transferData(input, dst.OutputStream, len, "HTTPClientReciever:応答が途中で終わりました");
 			}
 			catch (WP4Exception)
 			{

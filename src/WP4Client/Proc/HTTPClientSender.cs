@@ -29,19 +29,9 @@ namespace WebProxy4.WP4Client.Proc
 		// ブラウザからのリクエストボディをlenバイト転送する
 		internal void transferSendData(NetSocket src, long len)
 		{
-			byte[] buf = new byte[Math.Min(len, WP4ClientCommon.TransferBufSize)];
 			try
 			{
-				while (len > 0)
-				{
-					int n = src.InputStream.Read(buf, 0, (int)Math.Min(len, buf.Length));
-					if (n <= 0)
-					{
-						throw new WP4Exception("HTTPClientSender:リクエストボディが途中で終わりました");
-					}
-					output.Write(buf, 0, n);
-					len -= n;
-				}
+				HTTPCommon.transferData(src.InputStream, output, len, "HTTPClientSender:リクエストボディが途中で終わりました");
 			}
 			catch (IOException e)
 			{

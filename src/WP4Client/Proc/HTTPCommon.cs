@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 namespace WebProxy4.WP4Client.Proc
 {
@@ -35,6 +36,22 @@ namespace WebProxy4.WP4Client.Proc
 		{
 			string status = getStatus(code);
 			return "<html><head><title>" + status + "</title></head><body><h1>" + status + "</h1></body></html>\r\n";
+		}
+
+		// srcからlenバイトをdstへ転送する．途中で終わればendMsgのWP4Exception
+		internal static void transferData(Stream src, Stream dst, long len, string endMsg)
+		{
+			byte[] buf = new byte[Math.Min(len, WP4ClientCommon.TransferBufSize)];
+			while (len > 0)
+			{
+				int n = src.Read(buf, 0, (int)Math.Min(len, buf.Length));
+				if (n <= 0)
+				{
+					throw new WP4Exception(endMsg);
+				}
+				dst.Write(buf, 0, n);
+				len -= n;
+			}
 		}
 	}
 }
