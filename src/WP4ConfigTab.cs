@@ -93,6 +93,7 @@ namespace WebProxy4
         {
             TabPage tabPage = this.wp4SVConfig.SelectedTab;
             this.wp4SVConfig.TabPages.Remove(tabPage);
+            tabPage.Dispose();
 
             if (this.wp4SVConfig.TabPages.Count == 0)
             {
@@ -121,7 +122,10 @@ namespace WebProxy4
 
         internal void loadSVConfigList(List<WP4SVConfigPack> list)
         {
+            List<TabPage> oldPages = new List<TabPage>();
+            foreach (TabPage tabPage in wp4SVConfig.TabPages) oldPages.Add(tabPage);
             wp4SVConfig.TabPages.Clear();
+            foreach (TabPage oldPage in oldPages) oldPage.Dispose();
 
 
             foreach (WP4SVConfigPack data in list)

@@ -111,7 +111,7 @@ namespace WP4ServerCGIStub
 			{
 				return checkSum(body) ? body : null;
 			}
-			long now = DateTime.UtcNow.AddYears(-1969).Ticks / TimeSpan.TicksPerSecond;
+			long now = (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).Ticks / TimeSpan.TicksPerSecond;
 			int range = useTime ? 30 : 0;
 			for (int d = -range; d <= range; d++)
 			{

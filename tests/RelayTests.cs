@@ -210,6 +210,13 @@ namespace WebProxy4.Tests
 			Assert.Contains("WP4サーバエラーです", page);
 			Assert.Contains("502 BadGateway", page);
 
+			// リクエストの内容はエスケープして載せる
+			page = browse(d, "GET /<b>p</b> HTTP/1.0\r\nHost: 127.0.0.1:" + freePort() + "\r\nUser-Agent: <i>ua</i>\r\n\r\n");
+			Assert.Contains("<td>/&lt;b&gt;p&lt;/b&gt;</td>", page);
+			Assert.Contains("User-Agent: &lt;i&gt;ua&lt;/i&gt;", page);
+			page = browse(d, "GET /<b>p</b> x HTTP/1.0\r\n\r\n");
+			Assert.Contains("ヘッダが不正です/GET /&lt;b&gt;p&lt;/b&gt; x HTTP/1.0", page);
+
 			int closed = freePort();
 			page = browse(ConfigTests.data("http://127.0.0.1:" + closed + "/wp4.cgi"), get(freePort()));
 			Assert.Contains("HTTPClient:接続エラー/127.0.0.1:" + closed, page);

@@ -9,7 +9,7 @@ namespace WebProxy4.WP4Client
         {
             long ret;
 
-            DateTime now = DateTime.UtcNow.AddYears(-1969);
+            TimeSpan now = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             ret = now.Ticks / TimeSpan.TicksPerSecond;
             return ret;
         }

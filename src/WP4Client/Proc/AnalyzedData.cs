@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Web;
 using System.Text;
 
 namespace WebProxy4.WP4Client.Proc
@@ -62,9 +63,9 @@ namespace WebProxy4.WP4Client.Proc
             try
             {
                 this.host = host.Trim();
-                if (host.IndexOf(":") != -1)
+                if (this.host.IndexOf(":") != -1)
                 {
-                    String[] addr = host.Split(':');
+                    String[] addr = this.host.Split(':');
                     this.host = addr[0];
                     this.port = int.Parse(addr[1]);
                 }
@@ -121,16 +122,16 @@ namespace WebProxy4.WP4Client.Proc
             String str = "";
             str += "<table><tr><td>";
             str += "<table>";
-            str += "<tr><td>" + method + "</td><td>" + path + "</td><td>" + version + "</td></tr>";
+            str += "<tr><td>" + HttpUtility.HtmlEncode(method) + "</td><td>" + HttpUtility.HtmlEncode(path) + "</td><td>" + HttpUtility.HtmlEncode(version) + "</td></tr>";
             str += "<tr><td>Port:</td><td colspan=2>" + port + "</td></tr>";
-            str += "<tr><td>Host:</td><td colspan=2>" + host + "</td></tr>";
+            str += "<tr><td>Host:</td><td colspan=2>" + HttpUtility.HtmlEncode(host) + "</td></tr>";
             str += "<tr><td>Content-Length:</td><td colspan=2>" + length + "</td></tr>";
             str += "</table>";
             str += "</td></tr><tr><td><hr></td></tr><tr><td>";
             str += "<pre>";
             foreach (byte[] b in headers)
             {
-                str += Encoding.ASCII.GetString(b);
+                str += HttpUtility.HtmlEncode(Encoding.ASCII.GetString(b));
             }
             str += "</pre></td></tr>";
             str += "</table>";

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Net.Sockets;
+using System.Web;
 
 
 namespace WebProxy4.WP4Client.Proc
@@ -62,7 +63,7 @@ namespace WebProxy4.WP4Client.Proc
                         {
                             ret.addHeader(byteLine);
                         }
-                        break;
+                        continue;
 
                     }
                     String key = firstLine.Substring(0, sp).ToLower();
@@ -209,7 +210,7 @@ namespace WebProxy4.WP4Client.Proc
             rMsg += "<hr>";
 
             rMsg += "<table>";
-            rMsg += "<tr><td><pre>" + msg + "</pre></td></tr>";
+            rMsg += "<tr><td><pre>" + HttpUtility.HtmlEncode(msg) + "</pre></td></tr>";
             rMsg += "<tr><td><hr></td></tr>";
             rMsg += "<tr><td>リクエスト情報</td></tr>";
             rMsg += "<tr><td><hr></td></tr>";

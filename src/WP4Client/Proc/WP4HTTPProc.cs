@@ -123,8 +123,10 @@ namespace WebProxy4.WP4Client.Proc
 		}
 
 		private void closeConnection() {
-			if (this.isClosed)return;
-			this.isClosed = true;
+			lock (this) {
+				if (this.isClosed)return;
+				this.isClosed = true;
+			}
 			if (httpClient != null) httpClient.close();
 			sock.Close();
 			reportProgress(new BgWorkerMsg("接続切断"));
