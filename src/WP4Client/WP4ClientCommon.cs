@@ -7,11 +7,8 @@ namespace WebProxy4.WP4Client
     {
         internal static long nowUTC()
         {
-            long ret;
-
             TimeSpan now = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            ret = now.Ticks / TimeSpan.TicksPerSecond;
-            return ret;
+            return now.Ticks / TimeSpan.TicksPerSecond;
         }
 
         internal const int CryptBlockSize = 8;	//イニシャルベクトル8バイト
@@ -39,7 +36,6 @@ namespace WebProxy4.WP4Client
             int i;
             long n = 0;
             long keta = 1;
-            long ret = 0;
 
             for (i = 0; i < c.Length; i++)
             {
@@ -54,22 +50,21 @@ namespace WebProxy4.WP4Client
                     throw new FormatException("hexコードが不正です");
                 }
             }
-            ret = n;
-            return (ret);
+            return n;
         }
 
         internal static String toHexString(byte[] b)
         {
             String str = "";
-            foreach (byte l0 in b)
+            foreach (byte value in b)
             {
-                String str2 = l0.ToString("x");
-                if (str2.Length == 1)
+                String hex = value.ToString("x");
+                if (hex.Length == 1)
                 {
-                    str2 = "0" + str2;
+                    hex = "0" + hex;
                 }
 
-                str += str2;
+                str += hex;
             }
 
             return str;

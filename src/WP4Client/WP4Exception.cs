@@ -43,7 +43,7 @@ namespace WebProxy4.WP4Client
 					break;
 				case SocketError.HostNotFound: sockMsg = "ホスト名が見つかりません";
 					break;
-				default: sockMsg = System.Enum.GetName(typeof(SocketError), errorCode).ToString();
+				default: sockMsg = System.Enum.GetName(typeof(SocketError), errorCode);
 					break;
 			}
 			this.innerError = new WP4Exception("通信エラー/" + sockMsg);
