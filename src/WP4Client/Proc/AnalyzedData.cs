@@ -80,7 +80,7 @@ namespace WebProxy4.WP4Client.Proc
 
         internal void setMethod(String line)
         {
-            line = line.TrimEnd(new char[0]);
+            line = line.TrimEnd();
 
             String[] method = line.Split(' ');
 

@@ -41,7 +41,7 @@ namespace WebProxy4.WP4Client.Proc
 
                 ret.setMethod(firstLine);
 
-                Boolean flagLaquedBackHeader = false;
+                Boolean flagKeptPrevHeader = false;
 
                 while (true)
                 {
@@ -51,7 +51,7 @@ namespace WebProxy4.WP4Client.Proc
                         break;
                     }
 
-                    firstLine = Encoding.ASCII.GetString(byteLine).TrimEnd(new char[0]);
+                    firstLine = Encoding.ASCII.GetString(byteLine).TrimEnd();
                     if (firstLine == "")
                     {
                         break;
@@ -59,7 +59,7 @@ namespace WebProxy4.WP4Client.Proc
                     int sp = firstLine.IndexOf(":");
                     if (sp == -1)
                     {
-                        if (flagLaquedBackHeader == true)
+                        if (flagKeptPrevHeader == true)
                         {
                             ret.addHeader(byteLine);
                         }
@@ -81,7 +81,7 @@ namespace WebProxy4.WP4Client.Proc
                     if (key.IndexOf(" ") == 0)
                     {
                         //空白ヘッダについては直前の処理結果に従う
-                        if (flagLaquedBackHeader == true)
+                        if (flagKeptPrevHeader == true)
                         {
                             //値を付け加え
                             ret.addHeader(byteLine);
@@ -91,12 +91,12 @@ namespace WebProxy4.WP4Client.Proc
                     {
                         //受け取るヘッダならば
                         ret.addHeader(byteLine);
-                        flagLaquedBackHeader = true;
+                        flagKeptPrevHeader = true;
                     }
                     else
                     {
                         //受け取らないヘッダならば
-                        flagLaquedBackHeader = false;
+                        flagKeptPrevHeader = false;
                     }
                 }
                 

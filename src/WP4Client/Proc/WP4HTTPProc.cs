@@ -76,7 +76,7 @@ namespace WebProxy4.WP4Client.Proc
 				HTTPClientReciever wp4Reciever = httpClient.startRecieve();
 
 				// 内部ヘッダを受信
-				byte[] wp4MessageHeaderBin = wp4Reciever.recieveDataBlock(96);
+				byte[] wp4MessageHeaderBin = wp4Reciever.recieveDataBlock(WP4InnerHeader.BlockSize);
 				WP4InnerHeader wp4MessageHeader = new WP4InnerHeader(wp4MessageHeaderBin);
 
 				// 問題が生じていないか調査

@@ -47,7 +47,7 @@ namespace WebProxy4.WP4Client.Proc
                     }
                     else
                     {
-                        total += (long)(WP4ClientCommon.CryptBlockSize - remain);
+                        total += WP4ClientCommon.CryptBlockSize - remain;
                     }
                 }
 
@@ -103,9 +103,9 @@ namespace WebProxy4.WP4Client.Proc
 
             //HTTPのヘッダ可変項目
             int iAddHeaderLen = 0;
-            foreach (byte[] l0 in headers)
+            foreach (byte[] line in headers)
             {
-                iAddHeaderLen += l0.Length;
+                iAddHeaderLen += line.Length;
             }
 
             //HTTPのヘッダ長
@@ -127,10 +127,10 @@ namespace WebProxy4.WP4Client.Proc
             pt += mtd.Length;
             
             //HTTPの可変項目
-            foreach (byte[] l0 in headers)
+            foreach (byte[] line in headers)
             {
-                Array.Copy(l0, 0, iHeader, pt, l0.Length);
-                pt += l0.Length;
+                Array.Copy(line, 0, iHeader, pt, line.Length);
+                pt += line.Length;
             }
             //CRLF
             byte[] crlf = Encoding.ASCII.GetBytes("\r\n");

@@ -31,8 +31,7 @@ namespace WebProxy4.WP4Client.Proc
         {
             get
             {
-                String ret = "";
-                ret = wp4Version + " ";
+                String ret = wp4Version + " ";
 
                 foreach (KeyValuePair<String, String> kv in iHeadValue)
                 {
@@ -52,16 +51,16 @@ namespace WebProxy4.WP4Client.Proc
 
                 //先頭に「WP4v1」が要る前提の分割処理
                 iHeadValue.Clear();
-                foreach (String l1 in main)
+                foreach (String item in main)
                 {
                     if (firstApp)
                     {
-                        wp4Version = l1;
+                        wp4Version = item;
                         firstApp = false;
                     }
                     else
                     {
-                        String[] keyVal = l1.Split('=');
+                        String[] keyVal = item.Split('=');
                         if (keyVal.Length == 2)
                         {
                             iHeadValue.Add(keyVal[0], keyVal[1]);
