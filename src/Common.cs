@@ -19,18 +19,16 @@ namespace WebProxy4
 		{
 			MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
 			string passKey = System.Environment.UserName;
-			byte[] sum = md5.ComputeHash(
+			return md5.ComputeHash(
 				Encoding.ASCII.GetBytes(passKey)
 			);
-
-			return sum;
 		}
 
 		internal static byte[] execEncrypt(string str)
 		{
 			TripleDESCryptoServiceProvider des3 = new TripleDESCryptoServiceProvider();
 			byte[] sum = getEncryptKey();
-			byte[] iv = new byte[8];
+			byte[] iv = new byte[WP4Client.WP4ClientCommon.CryptBlockSize];
 			System.IO.MemoryStream msEnc = new System.IO.MemoryStream();
 			CryptoStream cs3 = new CryptoStream(msEnc,
 				des3.CreateEncryptor(sum, iv),
@@ -52,7 +50,7 @@ namespace WebProxy4
 		internal static string execDecrypt(byte[] cryptedData) {
 			TripleDESCryptoServiceProvider des3 = new TripleDESCryptoServiceProvider();
 			byte[] sum = getEncryptKey();
-			byte[] iv = new byte[8];
+			byte[] iv = new byte[WP4Client.WP4ClientCommon.CryptBlockSize];
 			System.IO.MemoryStream msDec = new System.IO.MemoryStream();
 			CryptoStream cs3 = new CryptoStream(msDec,
 				des3.CreateDecryptor(sum, iv),

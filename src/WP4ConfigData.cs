@@ -90,9 +90,7 @@ namespace WebProxy4
                 settings.XmlResolver = null;
                 XmlReader xmlReader = XmlReader.Create(stringReader, settings);
 
-                Object obj = xmlSerializer.Deserialize(xmlReader);
-
-                return obj;
+                return xmlSerializer.Deserialize(xmlReader);
             }
             catch(ArgumentNullException e)
             {
@@ -127,8 +125,7 @@ namespace WebProxy4
         }
         internal static WP4ConfigPack getDeserializedObj(String serializedXml)
         {
-            Object obj = Serializer.getDeserializedObj(serializedXml , typeof(WP4ConfigPack));
-            return (WP4ConfigPack)obj;
+            return (WP4ConfigPack)Serializer.getDeserializedObj(serializedXml , typeof(WP4ConfigPack));
         }
     }
 }
