@@ -55,7 +55,7 @@ namespace WebProxy4
             this.configChName.Name = "configChName";
             this.configChName.Size = new System.Drawing.Size(152, 22);
             this.configChName.Text = "名前変更";
-            this.configChName.DropDownOpened += new System.EventHandler(this.configTxtName_DropDownOpened);
+            this.configChName.DropDownOpened += new System.EventHandler(this.configChName_DropDownOpened);
             // 
             // configTxtName
             // 

@@ -11,7 +11,7 @@ namespace WebProxy4
             InitializeComponent();
         }
 
-        private void configTxtName_DropDownOpened(object sender, EventArgs e)
+        private void configChName_DropDownOpened(object sender, EventArgs e)
         {
             ToolStripMenuItem objMenu = (ToolStripMenuItem)sender;
             String curName = wp4SVConfig.SelectedTab.Text;
@@ -81,12 +81,12 @@ namespace WebProxy4
                     break;
                 }
             }
-            String name1 = "サーバ" + num;
-            WP4ConfigPanel panel1 = new WP4ConfigPanel();
-            TabPage tab1 = new TabPage(name1);
+            String name = "サーバ" + num;
+            WP4ConfigPanel panel = new WP4ConfigPanel();
+            TabPage tab = new TabPage(name);
 
-            tab1.Controls.Add(panel1);
-            this.wp4SVConfig.TabPages.Add(tab1);
+            tab.Controls.Add(panel);
+            this.wp4SVConfig.TabPages.Add(tab);
             
         }
         private void configDel_Click(object sender, EventArgs e)
@@ -142,9 +142,9 @@ namespace WebProxy4
             }
         }
 
-        internal void chStatus(bool p)
+        internal void chStatus(bool enabled)
         {
-            wp4SVConfig.Enabled = p;
+            wp4SVConfig.Enabled = enabled;
         }
     }
 }

@@ -53,12 +53,12 @@ namespace WebProxy4
 			File.WriteAllBytes(path, Common.execEncrypt(pack.getSerializedData()));
 		}
 
-		private void chStatus(bool p)
+		private void chStatus(bool enabled)
 		{
-			this.wp4ConfigTab.chStatus(p);
-			this.txtPort.Enabled = p;
-			this.btnStart.Enabled = p;
-			this.btnStop.Enabled = !p;
+			this.wp4ConfigTab.chStatus(enabled);
+			this.txtPort.Enabled = enabled;
+			this.btnStart.Enabled = enabled;
+			this.btnStop.Enabled = !enabled;
 		}
 
 		private void btnStart_Click(object sender, EventArgs e)
